@@ -22,8 +22,8 @@ namespace Evraro.EvraroReport.StorageDatabase
 			// The adapter's SelectCommand is shared state; setting it and filling must happen
 			// under the same lock or another query could swap it mid-fill.
 			lock (m_DBLock)
+			using (selectCommand = m_Connection.CreateCommand())
 			{
-				selectCommand = m_Connection.CreateCommand();
 				selectCommand.CommandText = sql;
 				m_Adapter.SelectCommand = selectCommand;
 				// Skips indexOffset rows, then loads at most maxResults rows into a table named
@@ -40,8 +40,8 @@ namespace Evraro.EvraroReport.StorageDatabase
 			int rowsAffected;
 
 			lock (m_DBLock)
+			using (sqlCommand = m_Connection.CreateCommand())
 			{
-				sqlCommand = m_Connection.CreateCommand();
 				sqlCommand.CommandText = sql;
 				rowsAffected = sqlCommand.ExecuteNonQuery();
 			}
@@ -54,8 +54,8 @@ namespace Evraro.EvraroReport.StorageDatabase
 			object reply;
 
 			lock (m_DBLock)
+			using (sqlCommand = m_Connection.CreateCommand())
 			{
-				sqlCommand = m_Connection.CreateCommand();
 				sqlCommand.CommandText = sql;
 				reply = sqlCommand.ExecuteScalar();
 			}
